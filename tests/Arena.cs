@@ -43,6 +43,14 @@ static class Arena
         }
     }
 
+    /// <summary>
+    /// Puts the pointer on the screen pixel that shows this world point.
+    /// </summary>
+    public static void Point(Vector3 world)
+    {
+        Input.mousePosition = new Vector3(world.x * 20 + 500, world.y * 20 + 320, 0);
+    }
+
     public static GameObject[] Live(string tag)
     {
         return ((GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject))).Where(o => o.tag == tag).ToArray();
