@@ -77,6 +77,7 @@ public class EnemyBehaviour : MonoBehaviour {
         {
             transform.position = Vector3.MoveTowards(transform.position, targetPos, speed * Time.deltaTime);
         }
+        StartCoroutine("StayInBoundaries");
 
 
 
@@ -121,10 +122,9 @@ public class EnemyBehaviour : MonoBehaviour {
                     dir = new Vector3(a.transform.position.x - transform.position.x, a.transform.position.y - transform.position.y, 0);
                     if (a.transform.localScale.x > transform.localScale.x)
                     {
-                        // The result is twice the offset from this blob to the other, negated, and
-                        // used as an absolute point. It is not an offset from the current
-                        // position.
-                        targetPos = -2 * dir;
+                        // Flee to the point twice the offset from this blob to the other, away
+                        // from it.
+                        targetPos = transform.position - 2 * dir;
                         break;
                     }
                     else if (a.transform.localScale.x * a.transform.localScale.x * 2 < (transform.localScale.x * transform.localScale.x) && (isOK2Split))
@@ -140,8 +140,8 @@ public class EnemyBehaviour : MonoBehaviour {
                 hisDir = a.GetComponent<EnemyBehaviour>().targetPos;
                 hisPos = a.GetComponent<EnemyBehaviour>().transform.position;
                 hisTrans = a.GetComponent<EnemyBehaviour>().transform;
-                // Vector3.Angle returns degrees, while Mathf.Sin and Mathf.Cos take radians.
-                angle = Vector3.Angle(hisDir, new Vector3(1, 0, 0));
+                // Vector3.Angle returns degrees; Mathf.Sin and Mathf.Cos take radians.
+                angle = Vector3.Angle(hisDir, new Vector3(1, 0, 0)) * Mathf.Deg2Rad;
                 nowPos2X = hisDir.x + (2 * transform.localScale.x + hisTrans.localScale.x) * Mathf.Sin(angle);
                 nowPos2Y = hisDir.y + (2 * transform.localScale.y + hisTrans.localScale.y) * Mathf.Cos(angle);
                 nowPos2 = new Vector3(nowPos2X, nowPos2Y,0);
@@ -271,6 +271,20 @@ public class EnemyBehaviour : MonoBehaviour {
         }
         reuniteTimer = GlobalVariables.ReuniteInterval;
 
+    }
+
+    /// <summary>
+    /// Only a strictly larger blob absorbs a touching blob of another group, player or enemy.
+    /// </summary>
+    void OnCollisionStay2D(Collision2D col)
+    {
+        GameObject other = col.gameObject;
+        if ((other.tag.Equals("Player") || other.tag.Equals("Enemy")) && !other.name.Equals(gameObject.name)
+            && transform.localScale.x > other.transform.localScale.x)
+        {
+            Destroy(other);
+            increaseScale(transform.localScale.x / 2, other.transform.localScale.x / 2);
+        }
     }
 
     void increaseScale(float initialRadius, float eatRadius)

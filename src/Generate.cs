@@ -11,7 +11,7 @@ public class Generate : MonoBehaviour {
     static string[] bColors = { "Yellow", "Cyan", "Green", "Orange", "Pink", "Blue", "Red" };
 
     /// <summary>
-    /// Random.Range(int, int) excludes its upper bound, so an index of 0–5 never picks the last
+    /// Random.Range(int, int) excludes its upper bound, so an index below colors.Length picks any
     /// entry.
     /// </summary>
     private Color[] colors = { Color.yellow, Color.cyan, Color.green, Color.magenta, Color.gray, Color.blue, Color.red};
@@ -69,7 +69,7 @@ public class Generate : MonoBehaviour {
             float random = Random.Range(playerRadius / 2, playerRadius * 4) + 0.3f;
             Vector3 scale = new Vector3(random, random, 1);
             GameObject e = CreateEnemy(pos);
-            Color c = colors[Random.Range(0, 6)];
+            Color c = colors[Random.Range(0, colors.Length)];
             
             e.GetComponent<SpriteRenderer>().color = c;
             e.transform.localScale = scale;
@@ -88,8 +88,8 @@ public class Generate : MonoBehaviour {
         GameObject player = (GameObject)GlobalVariables.myPlayers[0];
             if (GlobalVariables.saws.Count < GlobalVariables.getMaxSawCount())
             {
-                // The loop bounds use <=, so the list is refilled to one more than the maximum.
-                for (int i = GlobalVariables.saws.Count; i <= GlobalVariables.getMaxSawCount(); i++)
+                // The list is refilled up to the maximum.
+                for (int i = GlobalVariables.saws.Count; i < GlobalVariables.getMaxSawCount(); i++)
                 {
                     Vector3 pos = SelectRandomPoint();
                     float dist = Vector3.Distance(pos, player.transform.position);
@@ -104,7 +104,7 @@ public class Generate : MonoBehaviour {
             }
             if (GlobalVariables.bombs.Count < GlobalVariables.MaxBombCount)
             {
-                for (int i = GlobalVariables.bombs.Count; i <= GlobalVariables.MaxBombCount; i++)
+                for (int i = GlobalVariables.bombs.Count; i < GlobalVariables.MaxBombCount; i++)
                 {
                     Vector3 pos = SelectRandomPoint();
                     float dist = Vector3.Distance(pos, player.transform.position);

@@ -23,7 +23,7 @@ public class GlobalVariables
     private static int maxPlayerCount = 16;
     private static int maxBaitCount = 500;
     /// <summary>
-    /// Obstacle refills go up to one more than these counts.
+    /// Obstacle refills go up to these counts.
     /// </summary>
     public static int maxSawCount = 8;
     public static int maxBlackholeCount = 5;
