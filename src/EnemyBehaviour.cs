@@ -140,7 +140,7 @@ public class EnemyBehaviour : MonoBehaviour {
                 hisDir = a.GetComponent<EnemyBehaviour>().targetPos;
                 hisPos = a.GetComponent<EnemyBehaviour>().transform.position;
                 hisTrans = a.GetComponent<EnemyBehaviour>().transform;
-                // Vector3.Angle returns degrees; Mathf.Sin and Mathf.Cos take radians.
+                // Vector3.Angle returns degrees, converted to the radians that Mathf.Sin and Mathf.Cos take.
                 angle = Vector3.Angle(hisDir, new Vector3(1, 0, 0)) * Mathf.Deg2Rad;
                 nowPos2X = hisDir.x + (2 * transform.localScale.x + hisTrans.localScale.x) * Mathf.Sin(angle);
                 nowPos2Y = hisDir.y + (2 * transform.localScale.y + hisTrans.localScale.y) * Mathf.Cos(angle);

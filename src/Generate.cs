@@ -11,8 +11,7 @@ public class Generate : MonoBehaviour {
     static string[] bColors = { "Yellow", "Cyan", "Green", "Orange", "Pink", "Blue", "Red" };
 
     /// <summary>
-    /// Random.Range(int, int) excludes its upper bound, so an index below colors.Length picks any
-    /// entry.
+    /// Random.Range(int, int) excludes its upper bound, so the index is drawn up to colors.Length.
     /// </summary>
     private Color[] colors = { Color.yellow, Color.cyan, Color.green, Color.magenta, Color.gray, Color.blue, Color.red};
 
