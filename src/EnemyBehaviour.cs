@@ -47,7 +47,7 @@ public class EnemyBehaviour : MonoBehaviour {
     void FixedUpdate() {
 
         //Update timers
-        if (timer >= 0)
+        if (timer > timerSubtract)
             timer -= timerSubtract;
         else timer = 0;
 
@@ -214,6 +214,7 @@ public class EnemyBehaviour : MonoBehaviour {
         f.transform.localScale = scale;
         f.GetComponent<SpriteRenderer>().color = gameObject.GetComponent<SpriteRenderer>().color;
         f.GetComponent<EnemyBehaviour>().splitTimer = 5;
+        f.GetComponent<EnemyBehaviour>().isOK2Split = false;
         f.name = gameObject.name;
         reuniteTimer = GlobalVariables.ReuniteInterval;
         // This changes the shared interval by a random amount in [-0.5, 0.5), so later reunite
@@ -248,6 +249,7 @@ public class EnemyBehaviour : MonoBehaviour {
         radiusTwo = Mathf.Sqrt((curRadius * curRadius) / 2.0f);
         Vector3 scale = new Vector3(radiusTwo * 2, radiusTwo * 2, 1);
         gameObject.transform.localScale = scale;
+        normalSpeed = CalcSpeed(radiusTwo * 2);
 
         int halves = Mathf.FloorToInt((radiusTwo * radiusTwo) / (GlobalVariables.PlayerInitialRadius * GlobalVariables.PlayerInitialRadius));
         

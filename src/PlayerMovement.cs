@@ -65,7 +65,7 @@ public class PlayerMovement : MonoBehaviour  {
 
 	void FixedUpdate () {
 	
-		if (timer >= 0) {
+		if (timer > timerSubtract) {
 			timer -= timerSubtract;
 		}
 		else {
@@ -131,10 +131,16 @@ public class PlayerMovement : MonoBehaviour  {
 
 
 	/// <summary>
-	/// Losing any one player object tears down every object, shows the ad if loaded and reloads the
-	/// main scene.
+	/// A lost piece leaves the player lists. Once the time has run out or the last piece is lost,
+	/// every object is torn down, the ad shows if loaded and the main scene is reloaded, once.
 	/// </summary>
 	void OnDestroy () {		
+		GlobalVariables.myPlayers.Remove (this.gameObject);
+		GlobalVariables.allPlayers.Remove (this.gameObject);
+		if (GlobalVariables.Player == this.gameObject && GlobalVariables.myPlayers.Count > 0)
+			GlobalVariables.Player = (GameObject) GlobalVariables.myPlayers[0];
+		if (!GlobalVariables.isGameRunning || (GlobalVariables.timeLeft >= 0 && GlobalVariables.myPlayers.Count > 0))
+			return;
 		DestroyAllGOs ();
 		ShowInterstitial ();
 		Application.LoadLevel ("Main");

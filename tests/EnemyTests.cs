@@ -91,12 +91,22 @@ public class EnemyTests
     public void ABlobSplitsAtAMuchSmallerOne()
     {
         EmptyArena();
-        Blob("Emma", 0, 0, 2);
-        Blob("Felix", 3, 0, 0.5f);
+        GameObject emma = Blob("Emma", 0, 0, 2);
+        Blob("Felix", 0, 3, 0.5f);
+        Blob("Nora", 0, -10, 2, false);
+        Blob("Otto", 3, -10, 0.5f);
         Arena.Run(0.06f);
 
         Assert.Equal(2, Group("Emma").Length);
         Assert.All(Group("Emma"), e => Assert.Equal(Mathf.Sqrt(2), e.transform.localScale.x, 3));
+        // Until the leader may reunite, its twin heads for a point beside the leader's target (0, 6):
+        // the target lies 90 degrees from the x axis, so the point is 2 * 1.414 + 1.414 to its right.
+        GameObject twin = Group("Emma").Single(e => e != emma);
+        Assert.Equal(new Vector3(0, 6, 0), Target(emma));
+        Assert.Equal(3 * Mathf.Sqrt(2), Target(twin).x, 3);
+        Assert.Equal(6, Target(twin).y, 3);
+        // The twin of a follower waits out its split timer too.
+        Assert.Equal(2, Group("Nora").Length);
     }
 
     [Fact]

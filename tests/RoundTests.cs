@@ -31,6 +31,16 @@ public class RoundTests
     {
         GameObject player = Arena.Play(2);
         StartMenu menu = MainScene.startMenu;
+        for (int i = 0; i < 2; i++)
+        {
+            Input.Press(KeyCode.Space);
+            Arena.Run(0.04f);
+        }
+        // Losing one of four pieces leaves the round to the other three.
+        Object.Destroy(player);
+        Arena.Run(0.02f);
+        Assert.True(GlobalVariables.isGameRunning);
+        Assert.Equal(3, GlobalVariables.myPlayers.Count);
         GlobalVariables.timeLeft = 0.5f;
         string printed = Arena.Printed(() =>
         {
@@ -41,11 +51,11 @@ public class RoundTests
             }
         });
 
-        Assert.Contains("interstitial shown", printed);
+        Assert.Single(Regex.Matches(printed, "interstitial shown"));
         Assert.False(GlobalVariables.isGameRunning);
         Assert.Equal(10, GlobalVariables.timeLeft);
         Assert.NotSame(menu, MainScene.startMenu);
-        Assert.DoesNotContain(player, Arena.Live("Player"));
+        Assert.Empty(Arena.Live("Player"));
 
         Arena.Run(0.04f);
         MainScene.startMenu.Play();
