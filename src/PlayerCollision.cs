@@ -71,8 +71,8 @@ public class PlayerCollision : MonoBehaviour {
 	void increaseScale(float initialRadius, float eatRadius) {
 		// Areas add, so the new radius is the root of the summed squares; radii 1 and 1 give
 		// 1.414, scale 2.83.
-		float newRadius = Mathf.Sqrt (eatRadius * eatRadius + initialRadius * initialRadius) * 2;
-		gameObject.transform.localScale = new Vector3 (newRadius, newRadius, 1);
-		gameObject.GetComponent<PlayerMovement> ().SetNormalSpeed (gameObject.GetComponent<PlayerDivide>().CalcSpeed (newRadius));
+		float newDiameter = Mathf.Sqrt (eatRadius * eatRadius + initialRadius * initialRadius) * 2;
+		gameObject.transform.localScale = new Vector3 (newDiameter, newDiameter, 1);
+		gameObject.GetComponent<PlayerMovement> ().SetNormalSpeed (gameObject.GetComponent<PlayerDivide>().CalcSpeed (newDiameter));
 	}
 }

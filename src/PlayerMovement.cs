@@ -94,15 +94,15 @@ public class PlayerMovement : MonoBehaviour  {
 
 
 	void FollowMouse () {
-		Vector3 textLocation = Camera.main.ScreenToViewportPoint (Input.mousePosition);
+		Vector3 viewportPoint = Camera.main.ScreenToViewportPoint (Input.mousePosition);
 
 		// Pointer over either lower corner region keeps moving along the last direction instead of
 		// chasing the pointer there.
-		if ((textLocation.x > 0.86f && textLocation.x < 0.93f
-			&& textLocation.y > 0.08f && textLocation.y < 0.21f)
+		if ((viewportPoint.x > 0.86f && viewportPoint.x < 0.93f
+			&& viewportPoint.y > 0.08f && viewportPoint.y < 0.21f)
 		    ||
-		    (textLocation.x > 0.07f && textLocation.x < 0.13f
-		 		&& textLocation.y > 0.08f && textLocation.y < 0.21f)
+		    (viewportPoint.x > 0.07f && viewportPoint.x < 0.13f
+		 		&& viewportPoint.y > 0.08f && viewportPoint.y < 0.21f)
 		    ) {
 			transform.position = Vector3.MoveTowards (transform.position, GlobalVariables.playerLastDirection, speed * Time.deltaTime);
 		}
