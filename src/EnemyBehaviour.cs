@@ -107,9 +107,9 @@ public class EnemyBehaviour : MonoBehaviour {
     /// </summary>
     void Check4EnemiesFollowLeader()
     {
-        Vector3 dir, hisDir, hisPos, nowPos2;
+        Vector3 dir, hisTarget;
         Transform hisTrans;
-        float angle, nowPos2X, nowPos2Y;
+        float angle, followX, followY;
         foreach (GameObject a in GlobalVariables.allPlayers)
         {
             float dist = Vector3.Distance(transform.position, a.transform.position);
@@ -137,28 +137,25 @@ public class EnemyBehaviour : MonoBehaviour {
             }
             else if(!IsLeader && a.tag.Equals("Enemy") && a.gameObject.name.Equals(gameObject.name) && a.GetComponent<EnemyBehaviour>().IsLeader )
             {
-                hisDir = a.GetComponent<EnemyBehaviour>().targetPos;
-                hisPos = a.GetComponent<EnemyBehaviour>().transform.position;
+                hisTarget = a.GetComponent<EnemyBehaviour>().targetPos;
                 hisTrans = a.GetComponent<EnemyBehaviour>().transform;
                 // Vector3.Angle returns degrees, converted to the radians that Mathf.Sin and Mathf.Cos take.
-                angle = Vector3.Angle(hisDir, new Vector3(1, 0, 0)) * Mathf.Deg2Rad;
-                nowPos2X = hisDir.x + (2 * transform.localScale.x + hisTrans.localScale.x) * Mathf.Sin(angle);
-                nowPos2Y = hisDir.y + (2 * transform.localScale.y + hisTrans.localScale.y) * Mathf.Cos(angle);
-                nowPos2 = new Vector3(nowPos2X, nowPos2Y,0);
-                targetPos = nowPos2;
+                angle = Vector3.Angle(hisTarget, new Vector3(1, 0, 0)) * Mathf.Deg2Rad;
+                followX = hisTarget.x + (2 * transform.localScale.x + hisTrans.localScale.x) * Mathf.Sin(angle);
+                followY = hisTarget.y + (2 * transform.localScale.y + hisTrans.localScale.y) * Mathf.Cos(angle);
+                targetPos = new Vector3(followX, followY,0);
                 // Only when both this blob's and the leader's reunite timers have run out does the
                 // follower head for the leader's own target.
                 if (reuniteTimer <= 0 && a.GetComponent<EnemyBehaviour>().reuniteTimer <= 0)
                 {
-                    targetPos = hisDir;
+                    targetPos = hisTarget;
                 }
 
                 // If the chosen point lies outside the arena, the leader is given a new random
                 // target instead.
                 if ((targetPos.x < GlobalVariables.xMin || targetPos.x > GlobalVariables.xMax) || (targetPos.y < GlobalVariables.yMin || targetPos.y > GlobalVariables.yMax))
                 {
-                    Vector3 momHisDir = SelectRandomPoint();
-                    a.GetComponent<EnemyBehaviour>().targetPos = momHisDir;
+                    a.GetComponent<EnemyBehaviour>().targetPos = SelectRandomPoint();
 
                 }
                 break;
@@ -245,25 +242,25 @@ public class EnemyBehaviour : MonoBehaviour {
     void SawDivide()
     {
         float curRadius = gameObject.transform.localScale.x / 2;
-        float radiusTwo;
-        radiusTwo = Mathf.Sqrt((curRadius * curRadius) / 2.0f);
-        Vector3 scale = new Vector3(radiusTwo * 2, radiusTwo * 2, 1);
+        float newRadius;
+        newRadius = Mathf.Sqrt((curRadius * curRadius) / 2.0f);
+        Vector3 scale = new Vector3(newRadius * 2, newRadius * 2, 1);
         gameObject.transform.localScale = scale;
-        normalSpeed = CalcSpeed(radiusTwo * 2);
+        normalSpeed = CalcSpeed(newRadius * 2);
 
-        int halves = Mathf.FloorToInt((radiusTwo * radiusTwo) / (GlobalVariables.PlayerInitialRadius * GlobalVariables.PlayerInitialRadius));
+        int fragments = Mathf.FloorToInt((newRadius * newRadius) / (GlobalVariables.PlayerInitialRadius * GlobalVariables.PlayerInitialRadius));
         
-        float halvesR = GlobalVariables.PlayerInitialRadius / 2f;
+        float fragmentRadius = GlobalVariables.PlayerInitialRadius / 2f;
 
-        if(halves > 4)
+        if(fragments > 4)
         {
             
-            halvesR = Mathf.Sqrt(((radiusTwo * radiusTwo) / 4));
-            halves = 4;
+            fragmentRadius = Mathf.Sqrt(((newRadius * newRadius) / 4));
+            fragments = 4;
         }
-        Vector3 scale2 = new Vector3(halvesR * 2, halvesR * 2, 1);
+        Vector3 scale2 = new Vector3(fragmentRadius * 2, fragmentRadius * 2, 1);
 
-        for (int i = 0; i < halves; i++)
+        for (int i = 0; i < fragments; i++)
         {
             GameObject f = Generate.CreateEnemy(gameObject.transform.position);
             f.transform.localScale = scale2;
@@ -303,10 +300,9 @@ public class EnemyBehaviour : MonoBehaviour {
      */
     Vector3 SelectRandomPoint()
     {
-        Vector3 des = new Vector3(2 * GlobalVariables.xMax * (Random.value - 0.5f),
-                                   2 * GlobalVariables.yMax * (Random.value - 0.5f),
-                                   0);
-        return des;
+        return new Vector3(2 * GlobalVariables.xMax * (Random.value - 0.5f),
+                           2 * GlobalVariables.yMax * (Random.value - 0.5f),
+                           0);
 
     }
 
