@@ -7,8 +7,8 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class Generate : MonoBehaviour {
 
-    static string[] pColors = { "Yellow", "Orange", "Red", "Green" };
-    static string[] bColors = { "Yellow", "Cyan", "Green", "Orange", "Pink", "Blue", "Red" };
+    static string[] playerColors = { "Yellow", "Orange", "Red", "Green" };
+    static string[] baitColors = { "Yellow", "Cyan", "Green", "Orange", "Pink", "Blue", "Red" };
 
     /// <summary>
     /// Random.Range(int, int) excludes its upper bound, so the index is drawn up to colors.Length.
@@ -65,16 +65,12 @@ public class Generate : MonoBehaviour {
                 dist = Vector3.Distance(pos, player.transform.position);
             }
             float playerRadius = player.transform.localScale.x / 2;
-            float random = Random.Range(playerRadius / 2, playerRadius * 4) + 0.3f;
-            Vector3 scale = new Vector3(random, random, 1);
+            float size = Random.Range(playerRadius / 2, playerRadius * 4) + 0.3f;
+            Vector3 scale = new Vector3(size, size, 1);
             GameObject e = CreateEnemy(pos);
-            Color c = colors[Random.Range(0, colors.Length)];
-            
-            e.GetComponent<SpriteRenderer>().color = c;
+            e.GetComponent<SpriteRenderer>().color = colors[Random.Range(0, colors.Length)];
             e.transform.localScale = scale;
-            int listLength = Names.names.Length;
-            var name = Names.names[Random.Range(0, listLength)];
-            e.name = name;
+            e.name = Names.names[Random.Range(0, Names.names.Length)];
             e.GetComponent<EnemyBehaviour>().IsLeader = true;
 
 
@@ -97,8 +93,7 @@ public class Generate : MonoBehaviour {
                         pos = SelectRandomPoint();
                         dist = Vector3.Distance(pos, player.transform.position);
                     }
-                    GameObject s = CreateSaw(pos);
-                    GlobalVariables.saws.Add(s);
+                    GlobalVariables.saws.Add(CreateSaw(pos));
                 }
             }
             if (GlobalVariables.bombs.Count < GlobalVariables.MaxBombCount)
@@ -112,8 +107,7 @@ public class Generate : MonoBehaviour {
                         pos = SelectRandomPoint();
                         dist = Vector3.Distance(pos, player.transform.position);
                     }
-                    GameObject b = CreateBomb(pos);
-                    GlobalVariables.bombs.Add(b);
+                    GlobalVariables.bombs.Add(CreateBomb(pos));
                 }
             }
         
@@ -124,16 +118,15 @@ public class Generate : MonoBehaviour {
      */
     Vector3 SelectRandomPoint()
     {
-        Vector3 des = new Vector3(2 * GlobalVariables.xMax * (Random.value - 0.5f),
-                                   2 * GlobalVariables.yMax * (Random.value - 0.5f),
-                                   0);
-        return des;
+        return new Vector3(2 * GlobalVariables.xMax * (Random.value - 0.5f),
+                           2 * GlobalVariables.yMax * (Random.value - 0.5f),
+                           0);
 
     }
 
     public static GameObject CreateFirstPlayer()
     {
-        string c = pColors[Random.Range(0, 4)];
+        string c = playerColors[Random.Range(0, playerColors.Length)];
         Vector3 pos = new Vector3(2 * GlobalVariables.xMax * (Random.value - 0.5f),
                                    2 * GlobalVariables.yMax * (Random.value - 0.5f),
                                    0);
@@ -152,7 +145,7 @@ public class Generate : MonoBehaviour {
 
     public static void CreateBait()
     {
-            string c = bColors[Random.Range(0, 6)];
+            string c = baitColors[Random.Range(0, 6)];
             Vector3 pos = new Vector3(2 * GlobalVariables.xMax * (Random.value - 0.5f),
                                        2 * GlobalVariables.yMax * (Random.value - 0.5f),
                                        0);
@@ -196,8 +189,7 @@ public class Generate : MonoBehaviour {
 
     public static GameObject CreateEnemy(Vector3 pos)
     {
-        GameObject e = (GameObject)Instantiate(Resources.Load("Enemy"), pos, Quaternion.identity);
-        return e;
+        return (GameObject)Instantiate(Resources.Load("Enemy"), pos, Quaternion.identity);
     }
     void OnDestroy()
     {
